@@ -26,7 +26,7 @@ namespace TodayNews
 		private System.Windows.Forms.StatusBar statusBar1;
 		//==========================================================================
 
-		private string globalFocus;
+		private string globalFocus = "treeView1";
 		private FileSource src;
 		private ArrayList TitleContentList;
 		private int STD_FORM_WIDTH = 578;
@@ -321,8 +321,8 @@ namespace TodayNews
 		//==========================================================================
 		private void Form1_KeyDown(object sender, KeyEventArgs e)
 		{
-			// globalFocus is set only by clicks or by the text box taking focus. Until one of
-			// these happens it is null and Equals would throw.
+			// globalFocus names the tree, which takes focus after each load, until a click or
+			// the text box taking focus sets it.
 			if( this.treeView1.Nodes.Count > 0 && this.lblCategory.Text != "")
 				if( e.KeyCode == Keys.Space )
 				{
@@ -385,10 +385,8 @@ namespace TodayNews
 				treeView1.Height = MIN_TREEVIEW1_HEIGHT;
 				textBox1.Height = MIN_TEXTBOX1_HEIGHT;
 				// At or below the minimum height, everything is repositioned under the shrunken
-				// tree. The text box height is set back to standard afterwards, which overrides
-				// the minimum set just above.
+				// tree, and the text box keeps its minimum height.
 				textBox1.Top = this.treeView1.Top + this.treeView1.Height + 40;
-				textBox1.Height = STD_TEXTBOX1_HEIGHT;
 				lblCategory.Top = this.treeView1.Top + this.treeView1.Height + 5;
 				lblTitle.Top = this.treeView1.Top + this.treeView1.Height + 22;
 				progressBar1.Top = this.treeView1.Top + this.treeView1.Height + 10;
@@ -528,8 +526,9 @@ namespace TodayNews
 			else
 			{
 				// Headlines longer than 70 characters are split at the last blank within the first
-				// 70. If there is no blank there, blankLoc is -1 and Substring throws.
+				// 70, or at 70 when there is no blank there.
 				int blankLoc = this.treeView1.SelectedNode.Text.Substring(0,70).LastIndexOf(" ");				
+				if( blankLoc < 0 ) blankLoc = 70;
 				// The second part starts at blankLoc, so it keeps the leading blank. The long
 				// headline is shown in the text box instead of the title label.
 				this.textBox1.Text = this.treeView1.SelectedNode.Text.Substring(0,blankLoc) 
@@ -593,6 +592,8 @@ namespace TodayNews
 				if( arrColumns == null || arrColumns.Length == 0 )
 					arrColumns = FileSource.SectionNames;
 				this.treeView1.Nodes.Clear();
+				// Each load starts from an empty list, so no article of an earlier file is shown.
+				this.TitleContentList.Clear();
 				this.treeView1.BeginUpdate();				
 				// One root node is added per column in column order, so Nodes[arrIndex] matches
 				// arrColumns[arrIndex]. This holds only until the empty roots are removed below.
