@@ -608,9 +608,9 @@ namespace TodayNews
 					if( sectionsLoc.IndexOf(loopLine.ToString()) >= 0 )
 					{										
 						// A section line counts only if it matches one of the configured columns.
-						// Otherwise the previous parentNode stays in effect, and its articles are
-						// added to that section.
+						// Otherwise parentNode is cleared, so that section's articles are skipped.
 						int arrIndex = Array.IndexOf(arrColumns, ((String)myLines[loopLine]));
+						parentNode = null;
 						if( arrIndex >= 0 )
 						{
 							parentNode = this.treeView1.Nodes[arrIndex];
