@@ -14,7 +14,7 @@ using Xunit;
 // Each test starts with no stored settings (the TodayNews key is cleared) and its own folder.
 public class Form1Tests : IDisposable
 {
-	public const string Sample =
+	internal const string Sample =
 		"HOT NEWS\n\nHaze returns\n---\nThe haze is back.\n\nTalks on water\nbetween neighbours\n---\nOfficials meet.\n\n" +
 		"BUSINESS\n\nShares climb\n---\nThe index rose.\n=====\n*****\n\nSPORTS\n\nLions win\n---\nA late goal.\n\nEND\n---\n";
 	private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -30,42 +30,42 @@ public class Form1Tests : IDisposable
 		Directory.Delete(this.dir, true);
 	}
 
-	public static object Call(object o, string name, params object[] args)
+	internal static object Call(object o, string name, params object[] args)
 	{
 		return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
 	}
 
-	public static T Get<T>(object o, string name)
+	internal static T Get<T>(object o, string name)
 	{
 		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 	}
 
-	public string Write(string name, string text)
+	internal string Write(string name, string text)
 	{
 		string path = Path.Combine(this.dir, name);
 		File.WriteAllText(path, text);
 		return path;
 	}
 
-	public static Form1 Start(params string[] args)
+	internal static Form1 Start(params string[] args)
 	{
 		Form1 form = new Form1(args);
 		Call(form, "Form1_Load", form, EventArgs.Empty);
 		return form;
 	}
 
-	public static TreeView Tree(Form1 form)
+	internal static TreeView Tree(Form1 form)
 	{
 		return Get<TreeView>(form, "treeView1");
 	}
 
-	public static string Text(Form1 form, string control)
+	internal static string Text(Form1 form, string control)
 	{
 		return Get<Control>(form, control).Text;
 	}
 
 	// The tree as "SECTION: headline | headline; SECTION: ..."
-	public static string Shape(Form1 form)
+	internal static string Shape(Form1 form)
 	{
 		string s = "";
 		foreach (TreeNode section in Tree(form).Nodes)
@@ -78,7 +78,7 @@ public class Form1Tests : IDisposable
 		return s;
 	}
 
-	public static TreeNode Headline(Form1 form, string section, string title)
+	internal static TreeNode Headline(Form1 form, string section, string title)
 	{
 		foreach (TreeNode node in Tree(form).Nodes)
 			if (node.Text == section)
@@ -88,7 +88,7 @@ public class Form1Tests : IDisposable
 	}
 
 	// Selects a node as a click does: without a window handle the tree raises no AfterSelect.
-	public static void Select(Form1 form, TreeNode node)
+	internal static void Select(Form1 form, TreeNode node)
 	{
 		Tree(form).SelectedNode = node;
 		Call(form, "treeView1_AfterSelect", form, new TreeViewEventArgs(node));
