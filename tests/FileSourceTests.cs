@@ -1,12 +1,18 @@
 using System;
 using System.Collections;
 using System.IO;
+using Microsoft.Win32;
 using TodayNews;
 using Xunit;
 
 // The parsing rules that the tree and the article view rest on.
 public class FileSourceTests
 {
+	public FileSourceTests()
+	{
+		Registry.CurrentUser.DeleteSubKeyTree("Software\\TodayNews", false);
+	}
+
 	[Fact]
 	public void SectionLinesMustMatchExactlyAndARunOfRulesIsOneMarker()
 	{
