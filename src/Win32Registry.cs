@@ -36,7 +36,7 @@ namespace TodayNews
 			this.Save("InitialDirs", (String[])dirs.ToArray(typeof(String)));
 		}
 
-		//the section names chosen in the Option dialog, in order; null when none are stored
+		//the section names chosen in the Option dialog, in order; null or empty when none are stored
 		public String[] LoadColumns()
 		{
 			return this.Load("Columns");
