@@ -321,8 +321,8 @@ namespace TodayNews
 		//==========================================================================
 		private void Form1_KeyDown(object sender, KeyEventArgs e)
 		{
-			// globalFocus names the tree, which takes focus after each load, until a click or
-			// the text box taking focus sets it.
+			// globalFocus starts at the tree, which takes focus after a load; a click or the
+			// text box taking focus changes it.
 			if( this.treeView1.Nodes.Count > 0 && this.lblCategory.Text != "")
 				if( e.KeyCode == Keys.Space )
 				{
