@@ -668,8 +668,9 @@ namespace TodayNews
 			}// end try
 			catch(Exception Exc)
 			{
-				// Rethrowing this way resets the stack trace. OpenFile catches the exception and
-				// shows it.
+				// The tree is released from BeginUpdate, so a later tree is painted. Rethrowing this
+				// way resets the stack trace. OpenFile catches the exception and shows it.
+				this.treeView1.EndUpdate();
 				throw Exc;
 			}// end catch
 		}// end function ConstructTree

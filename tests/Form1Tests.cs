@@ -273,5 +273,16 @@ public class Form1Tests : IDisposable
 		Call(form, "OpenFile", this.Write("second.txt", Sample.Replace("Officials meet.", "Officials agree.")));
 		Select(form, Headline(form, "HOT NEWS", "Talks on water between neighbours"));
 		Assert.Equal(" Officials agree.\r\n \r\n", Text(form, "textBox1"));
+
+		// After a file whose tree fails to build (a rule right under its section line), the
+		// next file's tree is painted.
+		form.Show();
+		FileSource src = Get<FileSource>(form, "src");
+		src.FileName = this.Write("broken.txt", "HOT NEWS\n---\nBody.\n\nEND\n---\n");
+		Call(src, "OpenFile");
+		Assert.Throws<TargetInvocationException>(() => Call(form, "ConstructTree"));
+		Call(form, "OpenFile", this.Write("third.txt", Sample));
+		Assert.True(Tree(form).Nodes[0].IsVisible);
+		form.Close();
 	}
 }
