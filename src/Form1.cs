@@ -555,7 +555,7 @@ namespace TodayNews
 		//==========================================================================
 		private void treeView1_DoubleClick(object sender, EventArgs e)
 		{
-			if( this.treeView1.SelectedNode.Parent != null )
+			if( this.treeView1.SelectedNode != null && this.treeView1.SelectedNode.Parent != null )
 				this.treeView1.SelectedNode.Parent.Collapse();
 		}
 		//==========================================================================

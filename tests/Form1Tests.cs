@@ -178,6 +178,8 @@ public class Form1Tests : IDisposable
 		Tree(form).SelectedNode = headline;
 		Call(form, "treeView1_DoubleClick", form, EventArgs.Empty);
 		Assert.False(headline.Parent.IsExpanded);
+		// With no file loaded no node is selected, and a double-click does nothing.
+		Call(Start(), "treeView1_DoubleClick", form, EventArgs.Empty);
 	}
 
 	[Fact]
