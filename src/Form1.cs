@@ -321,8 +321,8 @@ namespace TodayNews
 		//==========================================================================
 		private void Form1_KeyDown(object sender, KeyEventArgs e)
 		{
-			// globalFocus starts at the tree, which takes focus after a load; a click or the
-			// text box taking focus changes it.
+			// globalFocus starts at the tree and is set back to it at each load, when the tree
+			// takes focus; a click or the text box taking focus changes it.
 			if( this.treeView1.Nodes.Count > 0 && this.lblCategory.Text != "")
 				if( e.KeyCode == Keys.Space )
 				{
@@ -722,6 +722,7 @@ namespace TodayNews
 					if( this.treeView1.Nodes.Count > 0)
 					{
 						this.treeView1.Focus();
+						this.globalFocus = "treeView1";
 						Win32Registry winReg = new Win32Registry();
 						// This folder is remembered for the Today button only after a successful
 						// load.

@@ -246,6 +246,10 @@ public class Form1Tests : IDisposable
 		Assert.Equal("textBox1", Get<string>(form, "globalFocus"));
 		Call(form, "Form1_KeyDown", form, new KeyEventArgs(Keys.Space));
 		Assert.Equal("treeView1", Get<string>(form, "globalFocus"));
+		// A load puts the focus on the tree, so a key released next leaves it there.
+		Call(form, "Form1_KeyDown", form, new KeyEventArgs(Keys.Space));
+		Call(form, "OpenFile", this.Write("second.txt", Sample));
+		Assert.Equal("treeView1", Get<string>(form, "globalFocus"));
 	}
 
 	[Fact]
