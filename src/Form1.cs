@@ -626,8 +626,7 @@ namespace TodayNews
 								str = "";
 								// A headline may span the two lines above the title marker. If the
 								// line two above is blank, only one line is used. blkLine records
-								// how many lines to take off the content length, so it must be set
-								// together with str.
+								// how many lines the headline takes.
 								if( ((String)myLines[loopLine-2]).Trim() == String.Empty )
 								{ 
 									str = (String)myLines[loopLine-1];
@@ -644,9 +643,10 @@ namespace TodayNews
 								parentNode.Nodes.Add(tmpNode);
 
 								// Locations are stored as strings. An article runs from its own
-								// marker up to the next marker, minus the headline lines. For
-								// example, markers 40 and 55 with a two-line headline give length
-								// 13.
+								// marker up to the next marker, minus the next headline's lines, so
+								// blkLine is set again by the same rule at the next marker. For
+								// example, markers 40 and 55 with a two-line next headline give 13.
+								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[val + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
 								int	startFile	= int.Parse( (String) titlesLoc[val] ), 
 									contentLength	= int.Parse( (String) titlesLoc[val + 1] ) - blkLine, 
 									categoryLoc	= foundSectionInt;

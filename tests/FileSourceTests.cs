@@ -41,5 +41,13 @@ public class FileSourceTests
 		// A headline looked up under another section is reported as not found.
 		ArrayList articles = Form1Tests.Get<ArrayList>(form, "TitleContentList");
 		Assert.StartsWith("Parsing Error...", (string)Form1Tests.Call(new FileSource(), "DisplayNewsContent", "BUSINESS", "Haze returns", articles));
+
+		// A two-line headline followed by a one-line headline keeps its whole body.
+		path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		File.WriteAllText(path, "HOT NEWS\n\nTalks on water\nbetween neighbours\n---\nOfficials meet.\nA deal is near.\n\nHaze returns\n---\nBack.\n\nEND\n---\n");
+		form = Form1Tests.Start(path);
+		File.Delete(path);
+		Form1Tests.Select(form, Form1Tests.Headline(form, "HOT NEWS", "Talks on water between neighbours"));
+		Assert.Equal(" Officials meet.\r\n A deal is near.\r\n", Form1Tests.Text(form, "textBox1"));
 	}
 }
