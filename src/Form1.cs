@@ -625,17 +625,14 @@ namespace TodayNews
 							{
 								str = "";
 								// A headline may span the two lines above the title marker. If the
-								// line two above is blank, only one line is used. blkLine records
-								// how many lines the headline takes.
+								// line two above is blank, only one line is used.
 								if( ((String)myLines[loopLine-2]).Trim() == String.Empty )
 								{ 
 									str = (String)myLines[loopLine-1];
-									blkLine = 1;
 								}
 								else
 								{
 									str = "" + myLines[loopLine-2] + " " + myLines[loopLine-1];
-									blkLine = 2;
 								}// end if
 
 								TreeNode tmpNode = new TreeNode();
@@ -643,8 +640,8 @@ namespace TodayNews
 								parentNode.Nodes.Add(tmpNode);
 
 								// Locations are stored as strings. An article runs from its own
-								// marker up to the next marker, minus the next headline's lines, so
-								// blkLine is set again by the same rule at the next marker. For
+								// marker up to the next marker, minus the next headline's lines,
+								// which blkLine counts by the same rule at the next marker. For
 								// example, markers 40 and 55 with a two-line next headline give 13.
 								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[val + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
 								int	startFile	= int.Parse( (String) titlesLoc[val] ), 
