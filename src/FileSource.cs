@@ -75,7 +75,7 @@ namespace TodayNews
 				this.sectionsLoc = new ArrayList();
 				this.titlesLoc =new ArrayList();
 				string line="";	//records the content of every line in the opened file
-				string nextLine="";	// it is used to verify section headings and news titles
+				string previousLine="";	// it is used to verify section headings and news titles
 
 				int i=0;
 				while((line = aStreamReader.ReadLine()) != null)	//iteratively pass all lines in the file
@@ -88,13 +88,12 @@ namespace TodayNews
 						//such confimation is conducted in the method "DisplayClassifiedNews" in class "NewsSpace"
 						this.sectionsLoc.Add(i.ToString());		//section headings(full contents) found in this current line(i) ,
 																//record the position
-					if(line.StartsWith("---")&&!nextLine.StartsWith("---"))
+					if(line.StartsWith("---")&&!previousLine.StartsWith("---"))
 						this.titlesLoc.Add(i.ToString());	//news titles found in this current line
 					if(line.StartsWith("~~~~~~~~~~~~~ H"))
 						this.titlesLoc.Add(i.ToString());	//special title: '~~~~~~~~~~~~~ H'
-					// Despite its name, nextLine holds the previous line here, so only the first
-					// line of a run of "---" lines is recorded as a title.
-					nextLine=line;
+					// Only the first line of a run of "---" lines is recorded as a title.
+					previousLine=line;
 					i++;
 				}
 				aStreamReader.Close();
@@ -126,7 +125,7 @@ namespace TodayNews
 				theLine = (string)lines[i];
 				if(Array.IndexOf(sectionNames,theLine)>=0)	//special handle for these section headings
 				{
-					if(!theLine.StartsWith((string)sectionNames[Array.IndexOf(sectionNames,theLine)]))
+					if(!theLine.StartsWith(sectionNames[Array.IndexOf(sectionNames,theLine)]))
 						narrative = narrative + " " + theLine + crlf; 
 				}
 				else if ( ! (theLine.StartsWith("---")  || theLine.StartsWith("===") || 
