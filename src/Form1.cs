@@ -55,7 +55,7 @@ namespace TodayNews
 		//==========================================================================
 		private void InitializeComponent()
 		{
-			System.Resources.ResourceManager Form1 = new System.Resources.ResourceManager(typeof(Form1));
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Form1));
 			this.treeView1 = new System.Windows.Forms.TreeView();
 			this.textBox1 = new System.Windows.Forms.TextBox();
 			this.btnLoad = new System.Windows.Forms.Button();
@@ -208,7 +208,7 @@ namespace TodayNews
 			this.Controls.Add(this.textBox1);
 			this.Controls.Add(this.btnLoad);
 			this.Controls.Add(this.treeView1);
-			this.Icon = ((System.Drawing.Icon)(Form1.GetObject("$this.Icon")));
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.KeyPreview = true;
 			this.MinimumSize = new System.Drawing.Size(570, 330);
 			this.Name = "Form1";
