@@ -583,9 +583,8 @@ namespace TodayNews
 
 				int	loopLine	= 0, 
 					foundSectionInt	= 0, 
-					foundInt	= 0,
 					blkLine		= 1;				
-				String foundSection = "", str = "";
+				String str = "";
 				// Registry columns take priority. If none are stored, the built-in section names
 				// are used.
 				String[] arrColumns = new Win32Registry().LoadColumns();
@@ -602,7 +601,6 @@ namespace TodayNews
 				while( loopLine < myLines.Count )
 				{			
 					this.progressBar1.PerformStep();
-					foundSection = (String)myLines[loopLine];
 					// Section and title locations are held as strings, so the current line index
 					// is converted to a string before each lookup.
 					if( sectionsLoc.IndexOf(loopLine.ToString()) >= 0 )
@@ -645,9 +643,8 @@ namespace TodayNews
 								// example, markers 40 and 55 with a two-line next headline give 13.
 								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[val + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
 								int	startFile	= int.Parse( (String) titlesLoc[val] ), 
-									contentLength	= int.Parse( (String) titlesLoc[val + 1] ) - blkLine, 
-									categoryLoc	= foundSectionInt;
-								News myNews = src.CreateNewsObj(startFile, contentLength, categoryLoc, str);
+									contentLength	= int.Parse( (String) titlesLoc[val + 1] ) - blkLine;
+								News myNews = src.CreateNewsObj(startFile, contentLength, foundSectionInt, str);
 								TitleContentList.Add(myNews);
 							}// end if
 					loopLine++;
@@ -753,8 +750,6 @@ namespace TodayNews
 		//==========================================================================
 		private void treeView1_MouseDown( object sender, MouseEventArgs e )     
 		{ 			
-			Point pt = new Point(e.X, e.Y);
-			
 			if( e.Button == MouseButtons.Right )
 			{
 			}// end if
