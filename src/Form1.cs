@@ -584,7 +584,7 @@ namespace TodayNews
 				int	loopLine	= 0, 
 					foundSectionInt	= 0, 
 					blkLine		= 1;				
-				String str = "";
+				String headline = "";
 				// Registry columns take priority. If none are stored, the built-in section names
 				// are used.
 				String[] arrColumns = new Win32Registry().LoadColumns();
@@ -616,35 +616,35 @@ namespace TodayNews
 						}// end if
 					}// end if
 						
-					int val = titlesLoc.IndexOf(loopLine.ToString());
-					if( val >= 0 )
+					int titleIndex = titlesLoc.IndexOf(loopLine.ToString());
+					if( titleIndex >= 0 )
 						if( parentNode != null )
-							if( val < titlesLoc.Count-1 )
+							if( titleIndex < titlesLoc.Count-1 )
 							{
-								str = "";
+								headline = "";
 								// A headline may span the two lines above the title marker. If the
 								// line two above is blank, only one line is used.
 								if( ((String)myLines[loopLine-2]).Trim() == String.Empty )
 								{ 
-									str = (String)myLines[loopLine-1];
+									headline = (String)myLines[loopLine-1];
 								}
 								else
 								{
-									str = "" + myLines[loopLine-2] + " " + myLines[loopLine-1];
+									headline = "" + myLines[loopLine-2] + " " + myLines[loopLine-1];
 								}// end if
 
 								TreeNode tmpNode = new TreeNode();
-								tmpNode.Text = str;
+								tmpNode.Text = headline;
 								parentNode.Nodes.Add(tmpNode);
 
 								// Locations are stored as strings. An article runs from its own
 								// marker up to the next marker, minus the next headline's lines,
 								// which blkLine counts by the same rule at the next marker. For
-								// example, markers 40 and 55 with a two-line next headline give 13.
-								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[val + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
-								int	startFile	= int.Parse( (String) titlesLoc[val] ), 
-									contentLength	= int.Parse( (String) titlesLoc[val + 1] ) - blkLine;
-								News myNews = src.CreateNewsObj(startFile, contentLength, foundSectionInt, str);
+								// example, markers 40 and 55 with a two-line next headline end at 53.
+								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[titleIndex + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
+								int	beginLine	= int.Parse( (String) titlesLoc[titleIndex] ), 
+									endLine	= int.Parse( (String) titlesLoc[titleIndex + 1] ) - blkLine;
+								News myNews = src.CreateNewsObj(beginLine, endLine, foundSectionInt, headline);
 								TitleContentList.Add(myNews);
 							}// end if
 					loopLine++;
