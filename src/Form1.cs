@@ -706,9 +706,9 @@ namespace TodayNews
 						// drops the last 4 characters, taken as the extension. For "...TODAYonline
 						// News Alert for March 5 2004.txt" it leaves "March 5 2004", which
 						// DateTime.Parse reads using the current culture.
-						String s1 = s.Substring( pos + 26, s.Length - 26 - pos - 4 ).Trim();
-						DateTime DT = DateTime.Parse(s1);
-						this.statusBar1.Text = " " + DT.DayOfWeek + ", " + DT.ToString("dd MMMM yyyy");
+						String dateText = s.Substring( pos + 26, s.Length - 26 - pos - 4 ).Trim();
+						DateTime date = DateTime.Parse(dateText);
+						this.statusBar1.Text = " " + date.DayOfWeek + ", " + date.ToString("dd MMMM yyyy");
 					}
 					else
 						this.statusBar1.Text = " " + s;
