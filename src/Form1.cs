@@ -641,9 +641,10 @@ namespace TodayNews
 								// marker up to the next marker, minus the next headline's lines,
 								// which blkLine counts by the same rule at the next marker. For
 								// example, markers 40 and 55 with a two-line next headline end at 53.
-								blkLine = ((String)myLines[int.Parse( (String) titlesLoc[titleIndex + 1] ) - 2]).Trim() == String.Empty ? 1 : 2;
 								int	beginLine	= int.Parse( (String) titlesLoc[titleIndex] ), 
-									endLine	= int.Parse( (String) titlesLoc[titleIndex + 1] ) - blkLine;
+									nextMarker	= int.Parse( (String) titlesLoc[titleIndex + 1] );
+								blkLine = ((String)myLines[nextMarker - 2]).Trim() == String.Empty ? 1 : 2;
+								int	endLine	= nextMarker - blkLine;
 								News myNews = src.CreateNewsObj(beginLine, endLine, foundSectionInt, headline);
 								TitleContentList.Add(myNews);
 							}// end if
